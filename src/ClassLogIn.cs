@@ -3,7 +3,7 @@ using System.Data.SqlClient;
 
 namespace BRALALOR
 {
-    class ClassLogIn
+    public class ClassLogIn
     {
         public static string kehuname;
         public static string logUseEmail;//用户email地址，此处为邮箱验证理由
