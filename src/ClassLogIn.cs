@@ -16,7 +16,7 @@ namespace BRALALOR
         public bool checkID(long id,string mima)
         {
             int rows = 0;
-            SqlConnection conn = new SqlConnection(connetionStringPFSP);
+            using SqlConnection conn = new SqlConnection(connetionStringPFSP);
             conn.Open();
             SqlCommand cmd = new SqlCommand("SELECT  name,logUseEmail  from dbo.kehu where  id=@id and mima=@mima  ", conn);
             cmd.Parameters.AddWithValue("@id", id);
@@ -37,7 +37,7 @@ namespace BRALALOR
         //更新邮箱采用的代码
         public void UpdateKehu(string email,string mima,string id)
         {
-            SqlConnection con = new SqlConnection(connetionStringPFSP);
+            using SqlConnection con = new SqlConnection(connetionStringPFSP);
             con.Open();
             SqlCommand cmd = new SqlCommand("Update kehu set mima=@mima , email=@email  where  id=@id   ", con);
             cmd.Parameters.AddWithValue("@mima", mima ?? "");
@@ -51,7 +51,7 @@ namespace BRALALOR
         public bool ifemailRight(string email,string id)
         {
             int rows = 0;
-            SqlConnection conn = new SqlConnection(connetionStringPFSP);
+            using SqlConnection conn = new SqlConnection(connetionStringPFSP);
             conn.Open();
             SqlCommand cmd = new SqlCommand("SELECT  mima from dbo.kehu where  id=@id and email=@email  ", conn);
             cmd.Parameters.AddWithValue("@id", id ?? "");
@@ -74,7 +74,7 @@ namespace BRALALOR
             string version = "";
             try
             {
-                SqlConnection conn = new SqlConnection(connetionStringPFSP);
+                using SqlConnection conn = new SqlConnection(connetionStringPFSP);
                 conn.Open();
                 SqlCommand cmd = new SqlCommand("SELECT  version  from dbo.versionBRALALOR where  id=1 ", conn);
                 using (System.Data.IDataReader dr = cmd.ExecuteReader())

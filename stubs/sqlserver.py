@@ -1,4 +1,4 @@
-"""Stand-in for SQL Server: answers SqlClient's TDS with SQLite, database NAME in NAME.db."""
+"""Stand-in for SQL Server: answers SqlClient's TDS with SQLite."""
 import glob, os, socketserver, sqlite3, struct, sys
 
 COLLATION = bytes.fromhex('0904d00034')
